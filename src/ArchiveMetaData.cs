@@ -246,7 +246,7 @@ namespace Sage.Windows.Forms.CRE {
 			XmlValidatingReader reader = new XmlValidatingReader(xmlReader);
 
 			// do not resolve external entities or DTDs
-			reader.XmlResolver = null;
+			reader.XmlResolver = new System.Xml.Resolvers.XmlPreloadedResolver(System.Xml.Resolvers.XmlKnownDtds.None);
 
 			//set type
 			reader.ValidationType = ValidationType.Schema;	

@@ -435,13 +435,15 @@ namespace Sage.Windows.Forms.CRE {
 			// then we have to assume we don't have the proper permissions
 			DirectoryInfo dataInfo = new DirectoryInfo(directory);
 			// GetAccessControl serves only as a probe. Any failure other than
-			// DirectoryNotFoundException is taken to mean no permission.
+			// DirectoryNotFoundException or PlatformNotSupportedException is taken to mean no
+			// permission.
 			try {
 				DirectorySecurity directorySecurity = dataInfo.GetAccessControl();
 			}
 			catch (Exception e) {
-				// a missing directory is handled below; any other error means no access
-				if (e as DirectoryNotFoundException == null) {
+				// a missing directory is handled below, and where the platform has no access control
+				// the file probe checks access; any other error means no access
+				if (e as DirectoryNotFoundException == null && e as PlatformNotSupportedException == null) {
 					string m = String.Format(_resourceManager.GetString("DIRECTORY_ACCESS_ERROR"), directory);
 					DisplayError(m);
 					InfoTrace.WriteLine(this, e.Message);

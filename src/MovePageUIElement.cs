@@ -9,7 +9,6 @@ using System.Threading;
 
 using Sage.Business.CRE;
 using Sage.Windows.Forms;
-using Sage.Windows.Forms.Controls.Elements;
 using System.Text;
 
 namespace Sage.Windows.Forms.CRE

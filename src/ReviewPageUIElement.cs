@@ -10,10 +10,7 @@
  using System.Windows.Forms;
  using Sage.Windows.Forms.AOF;
  using Sage.Windows.Forms.CompositeControls;
- using Sage.DataFramework;
  using Sage.Diagnostics;
- using Sage.Windows.Forms.Provider;
- using Sage.Windows.Forms.LS1;
  using Sage.Windows.Forms.Controls;
  using Sage.Business.CRE;
  using Syncfusion.Windows.Forms.Grid;
@@ -573,7 +570,7 @@ namespace Sage.Windows.Forms.CRE
 		/// <returns></returns>
 		public override bool OnElementDeactivate(ElementDeactivationDirection eDirection)
 		{
-			if (eDirection == ElementDeactivationDirection.Forward)
+			if (eDirection == ElementDeactivationDirection.Forwards)
 			{
 				bool validated = true;
 
