@@ -6,8 +6,6 @@ namespace Sage.Windows.Forms.CRE
 	/// <summary>
 	/// The thread on which the review page counts the chosen data and reads its grid data.
 	/// </summary>
-	//Had to Explicitly Turnoff CLSCompliance no way around invoking protected members on another object as a thread
-	[System.CLSCompliant(false)]
 	public class CountThread : Sage.Threading.ThreadManager
 	{
 		public CountThread(object Object) : base (Object) {}
