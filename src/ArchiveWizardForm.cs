@@ -288,7 +288,6 @@ namespace Sage.Windows.Forms.CRE
 			_current = index;
 			UIElementsBase page = _pages[index];
 			titleLbl.Text = _titles[index];
-			descriptionLbl.Text = page.Description;
 
 			bool finish = page == _finishPage;
 			backBtn.Enabled = index > 0 && !finish;

@@ -51,13 +51,6 @@ namespace Sage.Windows.Forms
 		private object _workingSet;
 		private string _description = string.Empty;
 
-		/// <summary>
-		/// For the designer only.
-		/// </summary>
-		public UIElementsBase() : this(null)
-		{
-		}
-
 		public UIElementsBase(object workingSet)
 		{
 			_workingSet = workingSet;

@@ -72,6 +72,11 @@ namespace Sage.Windows.Forms.CRE.Tests
 			Assert.True(grid.Visible);
 			Assert.Equal("Item name", Assert.Single(grid.Columns.Cast<DataGridViewColumn>()).HeaderText);
 			Assert.Equal(3, grid.Rows.Count);
+			// Tab leaves the grid for the next control of the form.
+			grid.Focus();
+			Assert.True(grid.Focused);
+			Assert.True((bool)typeof(DataGridView).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Tab }));
+			Assert.False(grid.Focused);
 
 			string csv = Path.Combine(Path.GetTempPath(), "CriteriaSummaryDataBoundGrid.csv");
 			File.Delete(csv);
