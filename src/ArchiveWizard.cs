@@ -147,6 +147,7 @@ namespace Sage.Windows.Forms.CRE
 					Control parent = Control.FromHandle(parentHandle);
 					_returnCode = wizard.ShowDialog(parent);
 				}
+				wizard.Dispose();
 				int result = 0;
 				// COM callers get an int. Cancel, or any result other than OK, maps to 0.
 				if (_returnCode == DialogResult.OK)

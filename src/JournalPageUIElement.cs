@@ -269,10 +269,9 @@ namespace Sage.Windows.Forms.CRE {
 		}
 
 		private void BrowseBtn_Click(object sender, EventArgs e) {
-			saveFileDialog.ShowDialog(this);
-			// If the dialog is cancelled, FileName keeps its previous value, which may be empty,
-			// and it still overwrites the text box.
-			fileTxt.Text = saveFileDialog.FileName;
+			// A cancelled dialog leaves the text box as it was.
+			if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
+				fileTxt.Text = saveFileDialog.FileName;
 		}
 
 		private void SelectPrinterBtn_Click(object sender, EventArgs e) {
@@ -398,12 +397,12 @@ namespace Sage.Windows.Forms.CRE {
 				return false;
 			}
 
-			// Path.GetDirectoryName returns empty or null for a bare name like "report.pdf". Null
-			// fails the empty check and is rejected too.
+			// Path.GetDirectoryName returns empty for a bare name like "report.pdf" and null for a
+			// root such as "C:\" or "/"; both are rejected.
 			directory = Path.GetDirectoryName(fileTxt.Text);
 
 			// bad if empty - no drive designation
-			bool avail = directory != String.Empty;
+			bool avail = !String.IsNullOrEmpty(directory);
 			if (avail) 
 				avail = PathHasDrive(directory) || IsPathUNC(directory);
 			if (!avail) {

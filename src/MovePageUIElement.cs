@@ -167,8 +167,9 @@ namespace Sage.Windows.Forms.CRE
 
 		public void MoveData()
 		{
-			// Runs on the worker thread. The handler is added each time a move starts, so moves
-			// repeated on the same page add further subscriptions to the same service.
+			// Runs on the worker thread. The handler is removed before it is added, so a move
+			// repeated on the same page leaves one subscription on the service.
+			_moveService.ProgressUpdate -=new ProgressUpdateEventHandler(moveAgent_ProgressUpdate);
 			_moveService.ProgressUpdate +=new ProgressUpdateEventHandler(moveAgent_ProgressUpdate);
 			// Reset so that the first Progress update of this run rescales the bar for the new
 			// item count.
@@ -320,6 +321,10 @@ namespace Sage.Windows.Forms.CRE
 					Cursor.Current = Cursors.WaitCursor;
 					cancelMoveBtn.Enabled = false;
 
+					// Set before the thread is stopped, so a timer tick handled in the loop below
+					// keeps CancelledByUser instead of storing CompletedUnsuccessfully.
+					_moveStatus = MoveStatus.CancelledByUser;
+
 					//Stop the thread, but wait for it to die first
 					_thread.Cancel();
 					// DoEvents keeps the form painting and handling messages while the worker
@@ -331,11 +336,6 @@ namespace Sage.Windows.Forms.CRE
 						Cursor.Current = Cursors.WaitCursor;
 					}
 					Cursor.Current = Cursors.Default;
-
-					// Set only after the thread has stopped, so the timer tick that sees it
-					// stopped keeps CancelledByUser instead of overwriting it with
-					// CompletedUnsuccessfully.
-					_moveStatus = MoveStatus.CancelledByUser;
 				}
 			}
 		}

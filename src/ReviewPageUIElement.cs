@@ -85,6 +85,7 @@ namespace Sage.Windows.Forms.CRE
 		private System.Windows.Forms.Label CriteriaSummaryGridHdrLbl;
 		private System.Windows.Forms.LinkLabel CriteriaSummaryGridHdrExportExcelLink;
 		private NameValueCollection _reviewPageGridColumns;
+		private string _gridHeader;
 		private Sage.Windows.Forms.CompositeControls.SelectionGridComponent _selectionGridComponent;
 		private Sage.Windows.Forms.AOF.GridExportToExcelAgent _gridExportToExcelAgent;
 		#endregion
@@ -115,6 +116,19 @@ namespace Sage.Windows.Forms.CRE
 		/// <param name="disposing"><b>true</b> if disposing, <b>false</b> otherwise.</param>
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				if (_timer != null)
+				{
+					_timer.Dispose();
+					_timer = null;
+				}
+				if (_thread != null)
+				{
+					_thread.Dispose();
+				}
+				DisposeSelectionGridComponent();
+			}
 			base.Dispose(disposing);
 		}
 		#endregion
@@ -644,12 +658,8 @@ namespace Sage.Windows.Forms.CRE
 					// A null view means no grid; CheckAndDisplayGrid then hides the grid and
 					// leaves the text summary filling the panel.
 					_criteriaSummaryDataView = iReviewPage.CriteriaSummaryGridData(out gridHeader, out matchedColumnMappingsAndHeaderInformation);
-					// A null header keeps the label's current text.
-					if (gridHeader != null)
-					{
-						// This label is set from the count thread, not the UI thread.
-						this.CriteriaSummaryGridHdrLbl.Text = gridHeader;
-					}
+					// The label is set from it on the UI thread, in CheckAndDisplayGrid.
+					_gridHeader = gridHeader;
 					_reviewPageGridColumns = matchedColumnMappingsAndHeaderInformation;
 					if (_criteriaSummaryDataView != null)
 					{
@@ -660,6 +670,10 @@ namespace Sage.Windows.Forms.CRE
 			catch (Exception e)
 			{
 				ErrorTrace.WriteLine(this, e.Message);
+				// Nothing of an earlier visit is shown after a failed count: the page shows no
+				// matches and Next stays off.
+				_numberOfEntities = 0;
+				_criteriaSummaryDataView = null;
 			}
 			finally
 			{
@@ -975,11 +989,18 @@ namespace Sage.Windows.Forms.CRE
 				this.CriteriaSummaryTxtPnl.Dock = System.Windows.Forms.DockStyle.Top;
 				this.CriteriaSummaryGridPnl.Dock = System.Windows.Forms.DockStyle.Fill;
 
+				// A null header keeps the label's current text.
+				if (_gridHeader != null)
+				{
+					this.CriteriaSummaryGridHdrLbl.Text = _gridHeader;
+				}
+
 				// An empty criteria description hides the text panel so the grid gets the space.
 				this.CriteriaSummaryTxtPnl.Visible = string.Empty != this.criteriaSummaryTxt.Text;
 
 				// create our columns
 				this.CriteriaSummaryDataBoundGrid.Binder.InternalColumns.Clear();
+				this.CriteriaSummaryDataBoundGrid.GridBoundColumns.Clear();
 				if (_reviewPageGridColumns != null)
 				{
 					// Each key is a column mapping name and its first value is the header text. A

@@ -33,6 +33,7 @@ namespace Sage.Windows.Forms.CRE.Tests
 		[InlineData("")]
 		[InlineData("journal.txt")]
 		[InlineData("{folder}/journal.doc")]
+		[InlineData("/")]
 		public void BadFileNamesAreRefused(string path)
 		{
 			path = path.Replace("{folder}", TestUtil.NewFolder());

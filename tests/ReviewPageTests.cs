@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Sage.AOF;
+using Sage.Business.CRE;
 using Syncfusion.Windows.Forms.Grid;
 using Xunit;
 
@@ -33,6 +34,7 @@ namespace Sage.Windows.Forms.CRE.Tests
 			_form.ClientSize = new System.Drawing.Size(700, 460);
 			_form.Controls.Add(_page);
 			_form.Show();
+			Control.CheckForIllegalCrossThreadCalls = true;
 			_page.OnElementActivate();
 			Assert.False(_nextEnabled);
 			Assert.Equal("&Start", _nextText);
@@ -52,6 +54,7 @@ namespace Sage.Windows.Forms.CRE.Tests
 
 		public void Dispose()
 		{
+			Control.CheckForIllegalCrossThreadCalls = false;
 			_form.Dispose();
 		}
 
@@ -95,6 +98,27 @@ namespace Sage.Windows.Forms.CRE.Tests
 			Assert.Equal("No invoices meet the criteria. To change the criteria, click [Back].", Text("entitiesLbl"));
 			Assert.False(Shown("warningPnl"));
 			Assert.False(Shown("confirmationOptionPnl"));
+			Assert.False(Shown("CriteriaSummaryGridPnl"));
+		}
+
+		private class FailingReviewPage : TestReviewPage, IReviewPage
+		{
+			int IReviewPage.NumberOfEntities
+			{
+				get { throw new InvalidOperationException("The count failed."); }
+			}
+		}
+
+		[Fact]
+		public void FailedCountShowsNothingOfTheLastVisit()
+		{
+			Activate(3);
+			_session.AddValue("IReviewPage", new FailingReviewPage { DataType = "invoice" });
+			_page.OnElementActivate();
+			Assert.True(TestUtil.WaitFor(() => !TestUtil.Field<Panel>(_page, "waitProgressPnl").Visible));
+
+			Assert.False(_nextEnabled);
+			Assert.DoesNotContain("3", Text("entitiesLbl"));
 			Assert.False(Shown("CriteriaSummaryGridPnl"));
 		}
 
