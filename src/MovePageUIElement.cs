@@ -234,7 +234,7 @@ namespace Sage.Windows.Forms.CRE
 			_thread = new MoveThread(this);
 			// The service receives the thread so that it can observe a cancel request made through
 			// _thread.Cancel().
-			_moveService.SetCancelableThread((Sage.Threading.ICancelableThread)_thread);
+			_moveService.SetCancelableThread(_thread);
 
 			//Start the move thread and show the progress screen
 			_thread.Invoke();

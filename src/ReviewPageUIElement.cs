@@ -524,7 +524,7 @@ namespace Sage.Windows.Forms.CRE
 
 			if (ChangeNextButtonText != null)
 			{
-				string nextButtonText = _resourceManager.GetString("START").ToString();
+				string nextButtonText = _resourceManager.GetString("START");
 				ChangeNextButtonText(this, new ChangeTextEventArgs(nextButtonText));
 			}
 
@@ -616,7 +616,7 @@ namespace Sage.Windows.Forms.CRE
 			// is left.
 			if (ChangeNextButtonText != null)
 			{
-				string nextButtonText = _resourceManager.GetString("NEXT").ToString();
+				string nextButtonText = _resourceManager.GetString("NEXT");
 				ChangeNextButtonText(this, new ChangeTextEventArgs(nextButtonText));
 			}
 
@@ -1123,7 +1123,7 @@ namespace Sage.Windows.Forms.CRE
         private void OnNextControlInTabOrder(object sender, NextControlInTabOrderEventArgs e)
         {
             // Return our own control
-            e.ParentControl = (Control)this.ParentForm;
+            e.ParentControl = this.ParentForm;
             e.CurrentControl = this.CriteriaSummaryDataBoundGrid;
             e.Handled = true;
         }
