@@ -329,11 +329,6 @@ namespace Sage.Windows.Forms.CRE
 					_clientDataHashTable = new Hashtable();
 				}
 
-				if (_clientDataHashTable.ContainsKey(hashKey))
-				{
-					string message = string.Format("Client hash table already contains this key: {0}.", hashKey );
-				}
-
 				// Hashtable.Add throws on a duplicate or null key. The exception is logged and
 				// rethrown, and the existing entry is kept.
 				_clientDataHashTable.Add(hashKey, hashObject);

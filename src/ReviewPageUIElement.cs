@@ -873,10 +873,7 @@ namespace Sage.Windows.Forms.CRE
 				should = _resourceManager.GetString("MEETS");
 			}
 
-			StringBuilder entitiesStr = new StringBuilder();
-			IReviewPage iReviewPage = (IReviewPage)WorkingSetReference().GetValue("IReviewPage");
-			entitiesStr.Append(string.Format(_resourceManager.GetString("MET_THE_CRITERIA"), _numberOfEntities, dataType, should));
-			entitiesLbl.Text = entitiesStr.ToString();
+			entitiesLbl.Text = string.Format(_resourceManager.GetString("MET_THE_CRITERIA"), _numberOfEntities, dataType, should);
 		}
 		#endregion
 
@@ -886,22 +883,18 @@ namespace Sage.Windows.Forms.CRE
 		/// </summary>
 		private void SetJournalInformationText()
 		{
-			StringBuilder journalInfo = new StringBuilder();
-
 			IJournal iJournal = (IJournal)WorkingSetReference().GetValue("IJournal");
 
 			// A print setting means the journal goes to a printer; otherwise the file path is
 			// shown.
 			if (iJournal.Settings != null)
 			{
-				journalInfo.Append(string.Format(_resourceManager.GetString("PRINTER_INFORMATION"), iJournal.Settings.PrinterName));
+				journalInfoLbl.Text = string.Format(_resourceManager.GetString("PRINTER_INFORMATION"), iJournal.Settings.PrinterName);
 			}
 			else
 			{
-				journalInfo.Append(string.Format(_resourceManager.GetString("FILE_INFORMATION"), iJournal.FilePath));
+				journalInfoLbl.Text = string.Format(_resourceManager.GetString("FILE_INFORMATION"), iJournal.FilePath);
 			}
-
-			journalInfoLbl.Text = journalInfo.ToString();
 		}
 		#endregion
 
