@@ -59,14 +59,14 @@ namespace Sage.Windows.Forms.CRE
 		public ArchiveWizard()
 		{
             #region 1
-			System.Resources.ResourceManager _resourceManager = new System.Resources.ResourceManager("Sage.Windows.Forms.CRE.StringTable",
+			System.Resources.ResourceManager resourceManager = new System.Resources.ResourceManager("Sage.Windows.Forms.CRE.StringTable",
 				System.Reflection.Assembly.GetExecutingAssembly());
             #endregion
 
             #region 2
             // GetString returns null when the key is missing, which leaves the title null until
             // Text is set.
-            _titleText = _resourceManager.GetString("DEFAULT_WINDOW_TITLE");
+            _titleText = resourceManager.GetString("DEFAULT_WINDOW_TITLE");
             #endregion 2
 
         }
@@ -116,7 +116,7 @@ namespace Sage.Windows.Forms.CRE
 					return 0;
 				}
 
-                DialogResult _returnCode = DialogResult.None;
+                DialogResult returnCode = DialogResult.None;
                 ArchiveWizardForm wizard = new ArchiveWizardForm();
                 wizard.Initialize(_document, _icon, _clientDataHashTable);
                 wizard.Text = _titleText;
@@ -137,7 +137,7 @@ namespace Sage.Windows.Forms.CRE
 				}
 				if (parentHandle == System.IntPtr.Zero)
 				{
-					_returnCode = wizard.ShowDialog();
+					returnCode = wizard.ShowDialog();
 				}
 				else
 				{
@@ -145,12 +145,12 @@ namespace Sage.Windows.Forms.CRE
 					// control, such as a window from a native host. The dialog then opens as if no
 					// owner had been given.
 					Control parent = Control.FromHandle(parentHandle);
-					_returnCode = wizard.ShowDialog(parent);
+					returnCode = wizard.ShowDialog(parent);
 				}
 				wizard.Dispose();
 				int result = 0;
 				// COM callers get an int. Cancel, or any result other than OK, maps to 0.
-				if (_returnCode == DialogResult.OK)
+				if (returnCode == DialogResult.OK)
 					result = 1;
 				return result;
 

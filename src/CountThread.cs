@@ -12,8 +12,8 @@ namespace Sage.Windows.Forms.CRE
 
 		protected override void CreateThread(object Object)
 		{
-			ReviewPageUIElement _tempReviewPageUIElement = (ReviewPageUIElement)Object;
-			_thread = new System.Threading.Thread( new ThreadStart(_tempReviewPageUIElement.GetCountAndGridData));
+			ReviewPageUIElement reviewPage = (ReviewPageUIElement)Object;
+			_thread = new System.Threading.Thread( new ThreadStart(reviewPage.GetCountAndGridData));
 			_thread.Name = @"Count";
 			_thread.IsBackground = true;
 		}

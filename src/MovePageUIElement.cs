@@ -169,8 +169,8 @@ namespace Sage.Windows.Forms.CRE
 		{
 			// Runs on the worker thread. The handler is removed before it is added, so a move
 			// repeated on the same page leaves one subscription on the service.
-			_moveService.ProgressUpdate -=new ProgressUpdateEventHandler(moveAgent_ProgressUpdate);
-			_moveService.ProgressUpdate +=new ProgressUpdateEventHandler(moveAgent_ProgressUpdate);
+			_moveService.ProgressUpdate -=new ProgressUpdateEventHandler(moveService_ProgressUpdate);
+			_moveService.ProgressUpdate +=new ProgressUpdateEventHandler(moveService_ProgressUpdate);
 			// Reset so that the first Progress update of this run rescales the bar for the new
 			// item count.
 			_progressBarInitialized = false;			
@@ -340,7 +340,7 @@ namespace Sage.Windows.Forms.CRE
 			}
 		}
 
-		private void moveAgent_ProgressUpdate(object sender, ProgressUpdateEventArgs e)
+		private void moveService_ProgressUpdate(object sender, ProgressUpdateEventArgs e)
 		{
 			//set internal variables for the progress update
 			//because we are using a thread, we have to also
@@ -534,8 +534,8 @@ namespace Sage.Windows.Forms.CRE
 		protected override void CreateThread(object Object)
 		{
 			//Now we can invoke on any method
-			MovePageUIElement _tempMovePageUIElement = (MovePageUIElement)Object;
-			_thread = new System.Threading.Thread( new ThreadStart(_tempMovePageUIElement.MoveData));
+			MovePageUIElement movePage = (MovePageUIElement)Object;
+			_thread = new System.Threading.Thread( new ThreadStart(movePage.MoveData));
 			_thread.Name = @"Move";
 			//run the thread in the foreground
 			_thread.IsBackground = false;

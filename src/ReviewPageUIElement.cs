@@ -865,15 +865,15 @@ namespace Sage.Windows.Forms.CRE
 		/// <param name="dataType">data type</param>
 		private void SetEntitiesText(string dataType)
 		{
-			string should = _resourceManager.GetString("MEET");
+			string verb = _resourceManager.GetString("MEET");
 			// The singular verb form goes with exactly one match, matching the singular data type
 			// from GetDataType.
 			if (_numberOfEntities == 1)
 			{
-				should = _resourceManager.GetString("MEETS");
+				verb = _resourceManager.GetString("MEETS");
 			}
 
-			entitiesLbl.Text = string.Format(_resourceManager.GetString("MET_THE_CRITERIA"), _numberOfEntities, dataType, should);
+			entitiesLbl.Text = string.Format(_resourceManager.GetString("MET_THE_CRITERIA"), _numberOfEntities, dataType, verb);
 		}
 		#endregion
 
